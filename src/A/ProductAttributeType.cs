@@ -1,0 +1,14 @@
+using System;
+using System.Reflection;
+
+namespace A
+{
+	internal sealed class ProductAttributeType
+	{
+		internal static RuntimeTypeHandle Handle()
+		{
+			// Gives a handle, not a Type; Type.GetTypeFromHandle turns it back.
+			return typeof(AssemblyProductAttribute).TypeHandle;
+		}
+	}
+}
