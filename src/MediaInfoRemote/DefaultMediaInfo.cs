@@ -5,6 +5,6 @@ internal sealed class DefaultMediaInfo {
   /// <summary>
   /// Never assigned here, so it stays null and callers get null when nothing replaces it.
   /// </summary>
-  internal static PZM Value;
+  internal static Syromex.Multimedia.Interfaces.MediaFileInfo Value;
 }
 }

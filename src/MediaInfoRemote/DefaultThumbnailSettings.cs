@@ -5,6 +5,6 @@ internal sealed class DefaultThumbnailSettings {
   /// <summary>
   /// Never assigned here, so it stays null when passed on as the thumbnail settings.
   /// </summary>
-  internal static SBN Value;
+  internal static Syromex.Multimedia.VideoThumbSrvSetting Value;
 }
 }

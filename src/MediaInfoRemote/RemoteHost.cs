@@ -42,9 +42,9 @@ static class RemoteHost {
   /// </summary>
   private static void OnIdle(object sender, 
     EventArgs e) {
-    // Ends the loop only once the HKK.I count drops to zero, so the process stays up while that
+    // Ends the loop only once ComServer.RefCount drops to zero, so the process stays up while that
     // count is above zero.
-    if (HKK.I == 0)
+    if (Syromex.COM.ComServer.RefCount == 0)
       RemoteThread.ExitThread();
   }
 }

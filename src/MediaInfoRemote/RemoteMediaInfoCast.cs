@@ -1,10 +1,11 @@
 namespace MediaInfoRemote {
 /// <summary>
-/// Direct cast to QTM; throws InvalidCastException if the object does not implement it.
+/// Direct cast to IRemoteMediaInfo; throws InvalidCastException if the object does not implement
+/// it.
 /// </summary>
 internal sealed class RemoteMediaInfoCast {
-  internal static QTM Convert (object value) {
-    return (QTM)value;
+  internal static Syromex.Multimedia.MediaInfo.IRemoteMediaInfo Convert (object value) {
+    return (Syromex.Multimedia.MediaInfo.IRemoteMediaInfo)value;
   }
 }
 }

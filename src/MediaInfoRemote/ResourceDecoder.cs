@@ -24,8 +24,8 @@ class ResourceDecoder {
   static readonly byte reserved;
 
   static ResourceDecoder () {
-    decryptBuffer = UUM.I;
-    inflateBuffer = UUM.I;
+    decryptBuffer = A.MemoryStreamField.Value;
+    inflateBuffer = A.MemoryStreamField.Value;
     // int.MaxValue and int.MinValue mean "size the buffer from the input length".
     decryptCapacity = int.MaxValue;
     inflateCapacity = int.MinValue;
@@ -55,14 +55,14 @@ class ResourceDecoder {
         i = s.IndexOf("publickeytoken=");
       }
       if (i < 0) {
-        return XUM.I;
+        return A.BufferField.Value;
       }
 
       // Skips the 15 characters of "PublicKeyToken=".
       i += 15;
       // A "null" token means the assembly is unsigned.
       if ((s[i] == 'n') || (s[i] == 'N')) {
-        return XUM.I;
+        return A.BufferField.Value;
       }
 
       string token = s.Substring(i, 16);
@@ -99,7 +99,7 @@ class ResourceDecoder {
   internal static byte[] DecodeCore(Int64 key, Stream input) {
     Stream s = input;
 
-    MemoryStream ms = UUM.I;
+    MemoryStream ms = A.MemoryStreamField.Value;
     // The first byte is stored inverted; bit 0x02 selects decryption and 0x08 decompression.
     ushort flags = (ushort)input.ReadByte();
     flags = (ushort)~flags;

@@ -115,9 +115,9 @@ namespace Syromex.Multimedia.Interfaces
             this.m_nBitrate = mediaInfo.Bitrate;
             this.m_length = mediaInfo.Length;
 
-            // This throws if the source's Programs is null. A MediaFileInfo built from a
-            // StructMediaItem therefore cannot be copied through this constructor.
-            this.m_programs = new MediaProgramInfos(mediaInfo.Programs);
+            // A source without programs, such as one built from a StructMediaItem, gives a copy
+            // without programs.
+            this.m_programs = mediaInfo.Programs == null ? null : new MediaProgramInfos(mediaInfo.Programs);
 
             this.m_strMediaTitle = mediaInfo.Title;
             this.m_strMediaArtis = mediaInfo.Artist;
@@ -127,6 +127,7 @@ namespace Syromex.Multimedia.Interfaces
             this.m_strMediaGenre = mediaInfo.Genre;
             this.m_strPublisher = mediaInfo.Publisher;
 
+            this.m_isVideo = mediaInfo.IsVideo;
         }
 
 
@@ -153,8 +154,8 @@ namespace Syromex.Multimedia.Interfaces
             this.m_strMediaGenre = mediaInfo.Genre;
             this.m_strPublisher = mediaInfo.Publisher;
 
-            // IsVideo is set only by this constructor; the other two leave it at 0, and the copy
-            // constructor does not carry it over from its source.
+            // IsVideo comes from the record here and from the source in the copy constructor; a
+            // probe leaves it at 0.
             this.m_isVideo = mediaInfo.isVideo;
 
         }
@@ -843,4 +844,20 @@ namespace Syromex.Multimedia.Interfaces
 
         #endregion
 	}					
+
+	/// <summary>
+	/// A sub-picture (subtitle) stream has only the fields shared by every stream kind.
+	/// </summary>
+	public class MediaSubPicInfo : MediaStreamInfo, IMediaSubPicInfo, IMediaStreamInfo
+	{
+        public MediaSubPicInfo(ISubPicStreamInfo streamInfo)
+            : base(streamInfo)
+        {
+        }
+
+        public MediaSubPicInfo(IMediaSubPicInfo streamInfo)
+            : base(streamInfo)
+        {
+        }
+	}
 }

@@ -4,8 +4,6 @@ using System.Runtime.InteropServices.ComTypes;
 
 using Marshal = System.Runtime.InteropServices.Marshal;
 
-using Syromex.Multimedia.Decoders;
-using Syromex.Multimedia.Players;
 using Syromex.Multimedia.Interfaces;
 using Syromex.COM;
 

@@ -1,5 +1,7 @@
 using System.Runtime.InteropServices;
 
+using Syromex.Multimedia.Interfaces;
+
 namespace Syromex.Multimedia.MediaInfo
 {
 	/// <summary>
@@ -12,15 +14,15 @@ namespace Syromex.Multimedia.MediaInfo
 	public interface IRemoteMediaInfo
 	{
 		[DispId(1)]
-		A.THM GetThumbnail([MarshalAs(UnmanagedType.BStr)] string fileName, int width, int height, A.MNM decModel, ref double startTime);
+		IMarshalBitmapData GetThumbnail([MarshalAs(UnmanagedType.BStr)] string fileName, int width, int height, DEC_MODEL decModel, ref double startTime);
 
 		[DispId(2)]
-		A.YLM GetMediaInfo([MarshalAs(UnmanagedType.BStr)] string fileName, A.JPM fileType, A.MNM decModel);
+		IMediaFileInfo GetMediaInfo([MarshalAs(UnmanagedType.BStr)] string fileName, FILE_TYPE fileType, DEC_MODEL decModel);
 
 		[DispId(3)]
-		A.THM GetThumbnail([MarshalAs(UnmanagedType.BStr)] string fileName, [MarshalAs(UnmanagedType.Interface)] A.BPC source, int width, int height, A.MNM decModel, ref double startTime);
+		IMarshalBitmapData GetThumbnail([MarshalAs(UnmanagedType.BStr)] string fileName, [MarshalAs(UnmanagedType.Interface)] IComFileProvider source, int width, int height, DEC_MODEL decModel, ref double startTime);
 
 		[DispId(4)]
-		A.YLM GetMediaInfo([MarshalAs(UnmanagedType.BStr)] string fileName, [MarshalAs(UnmanagedType.Interface)] A.BPC source, A.JPM fileType, A.MNM decModel);
+		IMediaFileInfo GetMediaInfo([MarshalAs(UnmanagedType.BStr)] string fileName, [MarshalAs(UnmanagedType.Interface)] IComFileProvider source, FILE_TYPE fileType, DEC_MODEL decModel);
 	}
 }

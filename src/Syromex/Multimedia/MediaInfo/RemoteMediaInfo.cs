@@ -27,7 +27,7 @@ namespace Syromex.Multimedia.MediaInfo
 			// PlatformID values below Unix are the Win32 family.
 			if (Environment.OSVersion.Platform < PlatformID.Unix)
 			{
-				return new CoRemoteMediaInfo() as ICoRemoteMediaInfo;
+				return new CoRemoteMediaInfo() as IRemoteMediaInfo;
 			}
 			else
 			{
