@@ -121,11 +121,9 @@ namespace Syromex.Multimedia
 				ProbeStream probeStream = new ProbeStream(stream, length);
 				allStreams.Add(probeStream);
 				streams.Add(stream.GetAttribute("index"), probeStream);
-				if (this.fourCC == 0 && probeStream.GetType() == AV_STREAM_TYPE.VIDEO)
-				{
-					this.fourCC = probeStream.GetFourCC();
-				}
 			}
+			ProbeStream firstVideo = (ProbeStream)allStreams.Find(stream => ((ProbeStream)stream).GetType() == AV_STREAM_TYPE.VIDEO);
+			this.fourCC = firstVideo != null ? firstVideo.GetFourCC() : 0;
 			foreach (XmlElement program in report.SelectNodes("programs/program"))
 			{
 				List<object> programStreams = new List<object>();
