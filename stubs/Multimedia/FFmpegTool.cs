@@ -1,5 +1,6 @@
 // Stand-in for the maker's decoder library: runs Debian's ffmpeg/ffprobe on a file or on a
-// caller's stream, which is fed to the tool's standard input.
+// caller's stream, whose bytes are first saved to a temporary file that the tool then reads and
+// that is deleted when the tool is done.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -12,11 +13,16 @@ namespace Syromex.Multimedia
 	internal static class FFmpegTool
 	{
 		/// <summary>
+		/// Stands for the caller's stream in a tool's arguments until Run gives it its file.
+		/// </summary>
+		private const string SourceName = "<source>";
+
+		/// <summary>
 		/// The tool's name for the input: the caller's stream when there is one, else the file.
 		/// </summary>
 		internal static string Input(string fileName, IStream source)
 		{
-			return source != null ? "pipe:0" : "\"file:" + fileName.Replace("\"", "\\\"") + "\"";
+			return "\"file:" + (source != null ? SourceName : fileName.Replace("\"", "\\\"")) + "\"";
 		}
 
 		/// <summary>
@@ -24,48 +30,62 @@ namespace Syromex.Multimedia
 		/// </summary>
 		internal static byte[] Run(string tool, string arguments, IStream source, out string errors)
 		{
-			ProcessStartInfo startInfo = new ProcessStartInfo(tool, arguments);
-			startInfo.UseShellExecute = false;
-			startInfo.RedirectStandardInput = true;
-			startInfo.RedirectStandardOutput = true;
-			startInfo.RedirectStandardError = true;
-			using (Process process = Process.Start(startInfo))
+			string sourceFile = source != null ? Path.GetTempFileName() : null;
+			try
 			{
-				Task<string> errorText = process.StandardError.ReadToEndAsync();
-				Task feeding = Task.Run(() => Feed(source, process.StandardInput.BaseStream));
-				MemoryStream output = new MemoryStream();
-				process.StandardOutput.BaseStream.CopyTo(output);
-				process.WaitForExit();
-				feeding.Wait();
-				errors = errorText.Result;
-				return process.ExitCode == 0 ? output.ToArray() : null;
+				if (source != null)
+				{
+					Save(source, sourceFile);
+					arguments = arguments.Replace(SourceName, sourceFile);
+				}
+				ProcessStartInfo startInfo = new ProcessStartInfo(tool, arguments);
+				startInfo.UseShellExecute = false;
+				startInfo.RedirectStandardInput = true;
+				startInfo.RedirectStandardOutput = true;
+				startInfo.RedirectStandardError = true;
+				using (Process process = Process.Start(startInfo))
+				{
+					// The tool gets an empty input.
+					process.StandardInput.Close();
+					Task<string> errorText = process.StandardError.ReadToEndAsync();
+					MemoryStream output = new MemoryStream();
+					process.StandardOutput.BaseStream.CopyTo(output);
+					process.WaitForExit();
+					errors = errorText.Result;
+					return process.ExitCode == 0 ? output.ToArray() : null;
+				}
+			}
+			finally
+			{
+				if (sourceFile != null)
+				{
+					File.Delete(sourceFile);
+				}
 			}
 		}
 
 		/// <summary>
-		/// Writes the caller's stream to the tool's input; a file's tool gets an empty input.
+		/// Writes the caller's stream, from where it stands to its end, to a file.
 		/// </summary>
-		private static void Feed(IStream source, Stream input)
+		private static void Save(IStream source, string path)
 		{
 			byte[] buffer = new byte[65536];
 			IntPtr read = Marshal.AllocHGlobal(sizeof(int));
 			try
 			{
-				while (source != null)
+				using (FileStream file = File.Create(path))
 				{
-					source.Read(buffer, buffer.Length, read);
-					int count = Marshal.ReadInt32(read);
-					if (count == 0)
+					while (true)
 					{
-						break;
+						source.Read(buffer, buffer.Length, read);
+						int count = Marshal.ReadInt32(read);
+						if (count == 0)
+						{
+							break;
+						}
+						file.Write(buffer, 0, count);
 					}
-					input.Write(buffer, 0, count);
 				}
-				input.Close();
-			}
-			catch (IOException)
-			{
-				// The tool stopped reading: it has what it needs.
 			}
 			finally
 			{

@@ -14,7 +14,7 @@ namespace MediaInfo.Tests
 		/// <summary>
 		/// 3 s of 320x240 video at 25 fps with a 44.1 kHz mono tone, titled "Test Clip".
 		/// </summary>
-		internal static readonly string Video = Make("clip.mp4", "-f lavfi -i testsrc=size=320x240:rate=25 -f lavfi -t 3 -i sine=frequency=440 -t 3 -c:v libx264 -c:a aac -metadata title=\"Test Clip\" -movflags +faststart");
+		internal static readonly string Video = Make("clip.mp4", "-f lavfi -i testsrc2=size=320x240:rate=25 -f lavfi -t 3 -i sine=frequency=440 -t 3 -c:v libx264 -c:a aac -metadata title=\"Test Clip\"");
 
 		/// <summary>
 		/// A 64x48 picture, stored in Song.

@@ -32,9 +32,13 @@ namespace MediaInfo.Tests
 		[Fact]
 		public void FromCallersStreamGivesTheSameStreams()
 		{
-			IMediaFileInfo info = RemoteMediaInfoHelper.CreateInstance().GetMediaInfo("clip", new FileProvider(MediaFiles.Video), default(FILE_TYPE), default(DEC_MODEL));
+			IRemoteMediaInfo mediaInfo = RemoteMediaInfoHelper.CreateInstance();
+			IMediaFileInfo info = mediaInfo.GetMediaInfo("clip", new FileProvider(MediaFiles.Video), default(FILE_TYPE), default(DEC_MODEL));
+			IMediaFileInfo byName = mediaInfo.GetMediaInfo(MediaFiles.Video, default(FILE_TYPE), default(DEC_MODEL));
 
 			Assert.Equal("clip", info.FileName);
+			Assert.Equal(byName.Length, info.Length);
+			Assert.Equal(byName.Bitrate, info.Bitrate);
 			Assert.Equal(320, info.DefaultVideoStream.Width);
 			Assert.Equal(44100, info.DefaultAudioStream.SampleRate);
 		}
