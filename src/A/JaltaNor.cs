@@ -556,18 +556,18 @@ namespace A
                 // second source.
                 IStream stream = null;
                 CWOExtractor.WOFileInfoExtractor info;
-                if (pSource != null)
-                {
-                    stream = pSource.GetStream(0);
-                    info = new CWOExtractor.WOFileInfoExtractor(stream);
-                }
-                else
-                {
-                    info = new CWOExtractor.WOFileInfoExtractor(fileName);
-                }
-
                 try
                 {
+                    if (pSource != null)
+                    {
+                        stream = pSource.GetStream(0);
+                        info = new CWOExtractor.WOFileInfoExtractor(stream);
+                    }
+                    else
+                    {
+                        info = new CWOExtractor.WOFileInfoExtractor(fileName);
+                    }
+
                     using (info)
                     {
                         // Convert uses as, so a result that is not a Bitmap becomes null and falls
@@ -663,6 +663,7 @@ namespace A
                 {
 
                     MediaInfoData info = new MediaInfoData(media);
+                    Marshal.FinalReleaseComObject(media);
                     VideoThumbSrvSetting serverSetting = new VideoThumbSrvSetting();
                     info.ToServerSetting(ref setting, ref serverSetting);
                     if (setting != null)
@@ -685,18 +686,18 @@ namespace A
 
                 IStream stream = null;
                 CWOExtractor.WOFileInfoExtractor extractor;
-                if (source != null)
-                {
-                    stream = source.GetStream(0);
-                    extractor = new CWOExtractor.WOFileInfoExtractor(stream);
-                }
-                else
-                {
-                    extractor = new CWOExtractor.WOFileInfoExtractor(fileName);
-                }
-
                 try
                 {
+                    if (source != null)
+                    {
+                        stream = source.GetStream(0);
+                        extractor = new CWOExtractor.WOFileInfoExtractor(stream);
+                    }
+                    else
+                    {
+                        extractor = new CWOExtractor.WOFileInfoExtractor(fileName);
+                    }
+
                     using (extractor)
                     {
                         using (Bitmap image = BitmapConverter.Convert(extractor.GetThumbnail(StringTable.Get(13))))
@@ -835,7 +836,7 @@ namespace A
         [DllImport("user32.dll", CharSet = CharSet.Auto, ExactSpelling = true)]
         public static extern bool IsWindowUnicode(HandleRef hWnd);
 
-        [DllImport("user32.dll", CharSet = CharSet.Auto, ExactSpelling = true)]
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
         public static extern bool GetMessage([In, Out] ref MSG msg, HandleRef hWnd, int msgMin, int msgMax);
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
@@ -1036,7 +1037,7 @@ namespace A
             string[] args = System.Environment.GetCommandLineArgs();
             foreach (string arg in args)
             {
-                if (cutList.IndexOf(arg[0]) >= 0)
+                if (arg.Length > 0 && cutList.IndexOf(arg[0]) >= 0)
                 {
                     // The third argument is ignoreCase, so "-x" and "/X" both match "x". The
                     // leading '-' or '/' is stripped before comparing.

@@ -28,8 +28,7 @@ namespace MediaInfoRemote {
       CharSet = CharSet.Auto)]
     public static extern bool IsWindowUnicode(HandleRef hWnd);
 
-    [DllImport("user32.dll", ExactSpelling = true, 
-      CharSet = CharSet.Auto)]
+    [DllImport("user32.dll", CharSet = CharSet.Auto)]
     public static extern bool GetMessage(
       [In, Out] ref MSG msg, HandleRef hWnd, int filterMin, int filterMax);
 

@@ -28,8 +28,7 @@ static class RemoteHost {
     char[] prefixes, bool ignoreCase) {
     List<char> prefixList = new List<char>(prefixes);
     foreach (string arg in Environment.GetCommandLineArgs()) {
-      // An empty argument would throw here, since arg[0] is read without a length check.
-      if (prefixList.IndexOf(arg[0]) >= 0) {
+      if (arg.Length > 0 && prefixList.IndexOf(arg[0]) >= 0) {
         if (String.Compare(arg.Substring(1), name, ignoreCase) == 0)
           return true;
       }

@@ -52,10 +52,7 @@ public class RemoteMediaInfo : GKK, IRemoteMediaInfo {
   public AVM GetThumbnail(string fileName, int width, int height,
     VAN decModel, ref double startTime) {
     try {
-      // The caller's startTime is passed by value here, so the time the generator adjusts is not
-      // returned.
-      double time = startTime;
-      Bitmap bitmap = CreateThumbnail(fileName, width, height, decModel, ref time);
+      Bitmap bitmap = CreateThumbnail(fileName, width, height, decModel, ref startTime);
       if (bitmap != null) {
         // BVM.I must copy what it needs, because the bitmap is disposed when this block ends.
         using (bitmap) {
@@ -95,14 +92,14 @@ public class RemoteMediaInfo : GKK, IRemoteMediaInfo {
 
       JEN reader;
       System.Runtime.InteropServices.ComTypes.IStream stream = DefaultStream.Value;
-      if (pSource != null) {
-        stream = pSource.QF(0);
-        reader = new JEN(stream);
-      }
-      else {
-        reader = new JEN(fileName);
-      }
       try {
+        if (pSource != null) {
+          stream = pSource.QF(0);
+          reader = new JEN(stream);
+        }
+        else {
+          reader = new JEN(fileName);
+        }
         using (reader) {
           using (Bitmap bitmap = reader.Z(StringTable.Get(13)) as Bitmap) {
             if (bitmap != null) {

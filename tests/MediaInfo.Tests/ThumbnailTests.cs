@@ -20,8 +20,8 @@ namespace MediaInfo.Tests
 			{
 				Assert.Equal(new Size(160, 100), bitmap.Size);
 			}
-			// This overload leaves the caller's time as it was.
-			Assert.Equal(1.3, startTime);
+			// The first frame at or after 1.3 s of 25 frames a second.
+			Assert.Equal(1.32, startTime, 2);
 		}
 
 		[Fact]

@@ -48,7 +48,7 @@ namespace Syromex.Multimedia.MediaInfo
         [DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto, ExactSpelling = true, EntryPoint = "IsWindowUnicode")]
         public static extern bool IsWindowUnicode(HandleRef hWnd);
 
-        [DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto, ExactSpelling = true, EntryPoint = "GetMessage")]
+        [DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto, EntryPoint = "GetMessage")]
         public static extern bool GetMessage([In, Out] ref MSG msg, HandleRef hWnd, int uMsgFilterMin, int uMsgFilterMax);
 
         [DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi, ExactSpelling = true, EntryPoint = "GetMessageA")]

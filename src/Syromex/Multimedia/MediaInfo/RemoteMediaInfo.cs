@@ -86,10 +86,7 @@ namespace Syromex.Multimedia.MediaInfo
 			// boundary.
 			try
 			{
-				// Works on a copy, so the caller's startTime stays unchanged even when a frame is
-				// found.
-				double tempStartTime = startTime;
-				Bitmap bitmap = this.FindThumbnail(fileName, width, height, decModel, ref tempStartTime);
+				Bitmap bitmap = this.FindThumbnail(fileName, width, height, decModel, ref startTime);
 				if (bitmap != null)
 				{
 					// The bitmap is disposed after its data is copied into the marshalable object.
@@ -125,8 +122,8 @@ namespace Syromex.Multimedia.MediaInfo
 		}
 
 		/// <summary>
-		/// Stream-based variant. Unlike the other overload, this one writes the position actually
-		/// used back into startTime.
+		/// Stream-based variant. Like the other overload, it writes the position actually used back
+		/// into startTime.
 		/// </summary>
 		public IMarshalBitmapData GetThumbnail(String fileName, IComFileProvider pSource, int width, int height, DEC_MODEL decModel, ref double startTime)
 		{
@@ -146,20 +143,20 @@ namespace Syromex.Multimedia.MediaInfo
 
 				WMMetaDataReader wmReader;
 				IStream outStream = null;
-				// When a provider is given, the metadata fallback reads from the provider rather
-				// than from fileName.
-				if (pSource != null)
-				{
-					outStream = pSource.OpenRead(0);
-					wmReader = new WMMetaDataReader(outStream);
-				}
-				else
-				{
-					wmReader = new WMMetaDataReader(fileName);
-				}
-
 				try
 				{
+					// When a provider is given, the metadata fallback reads from the provider rather
+					// than from fileName.
+					if (pSource != null)
+					{
+						outStream = pSource.OpenRead(0);
+						wmReader = new WMMetaDataReader(outStream);
+					}
+					else
+					{
+						wmReader = new WMMetaDataReader(fileName);
+					}
+
 					using (wmReader)
 					{
 						using (Bitmap bitmap = wmReader.GetImageBinaryFieldName("WM/Picture") as Bitmap)
@@ -174,8 +171,8 @@ namespace Syromex.Multimedia.MediaInfo
 				}
 				finally
 				{
-					// Releases the opened stream even if reading the picture throws. outStream is
-					// null when no provider was given.
+					// Releases the opened stream even if making the reader or reading the picture
+					// throws. outStream is null when no provider was given.
 					Syromex.COM.COMHelper.DisposeComObject(outStream);
 				}
 
