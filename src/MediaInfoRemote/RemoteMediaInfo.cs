@@ -1,3 +1,6 @@
+using Syromex.COM;
+using Syromex.Multimedia;
+using Syromex.Multimedia.Interfaces;
 using Syromex.Multimedia.MediaInfo;
 
 using System;
@@ -12,14 +15,15 @@ namespace MediaInfoRemote {
 [ComVisible(true)]
 [ProgId("Syromex.Multimedia.RemoteMediaInfo2")]
 [Guid("09F552D4-0076-4BBC-B59C-1C01C02ECADC")]
-public class RemoteMediaInfo : GKK, IRemoteMediaInfo {
+public class RemoteMediaInfo : ComObject, IRemoteMediaInfo {
   #region Constructors and Destructor
 
   /// <summary>
-  /// Binds this instance to RIL.Thread through the inherited member I.
+  /// Binds this instance to ComRegistrationConnectionType.Thread through the inherited member
+  /// connectionType.
   /// </summary>
   public RemoteMediaInfo () {
-    I = RIL.Thread;
+    connectionType = ComRegistrationConnectionType.Thread;
   }
 
   #endregion
@@ -32,39 +36,41 @@ public class RemoteMediaInfo : GKK, IRemoteMediaInfo {
     MethodBase method = 
       MethodBase.GetCurrentMethod();
     Type type = method.DeclaringType;
-    return GKK.NHB(type, 
+    return ComObject.RegisterClassFactoryByType(type, 
       RegistrationConnectionType.SingleUse);
   }
   
   private Bitmap CreateThumbnail(string fileName, int width, int height, 
-    VAN decModel, ref double startTime) {
-    using (IEN generator = new IEN(fileName, new Size(width, height), decModel)) {
-      return generator.GC(ref startTime);
+    DEC_MODEL decModel, ref double startTime) {
+    using (VideoThumbnail generator = 
+        new VideoThumbnail(fileName, new Size(width, height), decModel)) {
+      return generator.FindThumbnail(ref startTime);
     }
   }
   
   #region IRemoteMediaInfo Interface
 
   /// <summary>
-  /// Tries the thumbnail generator first, then the file's embedded picture read through JEN; any
-  /// failure is traced and gives null.
+  /// Tries the thumbnail generator first, then the file's embedded picture read through
+  /// WMMetaDataReader; any failure is traced and gives null.
   /// </summary>
-  public AVM GetThumbnail(string fileName, int width, int height,
-    VAN decModel, ref double startTime) {
+  public IMarshalBitmapData GetThumbnail(string fileName, int width, int height,
+    DEC_MODEL decModel, ref double startTime) {
     try {
       Bitmap bitmap = CreateThumbnail(fileName, width, height, decModel, ref startTime);
       if (bitmap != null) {
-        // BVM.I must copy what it needs, because the bitmap is disposed when this block ends.
+        // MarshalBitmapData.FromBitmap must copy what it needs, because the bitmap is disposed when
+        // this block ends.
         using (bitmap) {
-          return BVM.I(bitmap);
+          return MarshalBitmapData.FromBitmap(bitmap);
         }
       }
-      using (JEN reader = new JEN(fileName)) {
-        bitmap = reader.Z(StringTable.Get(13)) as Bitmap;
+      using (WMMetaDataReader reader = new WMMetaDataReader(fileName)) {
+        bitmap = reader.GetImageBinaryFieldName(StringTable.Get(13)) as Bitmap;
       }
       if (bitmap != null) {
         using (bitmap) {
-          return BVM.I(bitmap);
+          return MarshalBitmapData.FromBitmap(bitmap);
         }
       }
     }
@@ -76,40 +82,40 @@ public class RemoteMediaInfo : GKK, IRemoteMediaInfo {
 
   /// <summary>
   /// Same fallback order as the path-only overload, but reads from pSource when it is given; the
-  /// stream taken from it is always passed to BKK.I afterwards.
+  /// stream taken from it is always passed to COMHelper.DisposeComObject afterwards.
   /// </summary>
-  public AVM GetThumbnail(string fileName, UIL pSource,
-    int width, int height, VAN decModel, ref double startTime) {
+  public IMarshalBitmapData GetThumbnail(string fileName, IComFileProvider pSource,
+    int width, int height, DEC_MODEL decModel, ref double startTime) {
     try {
-      using (IEN generator = new IEN(fileName, pSource, 
-          new Size(width, height), decModel, (SBN)null, DefaultThumbnailSettings.Value)) {
-        using (Bitmap bitmap = generator.GC(ref startTime)) {
+      using (VideoThumbnail generator = new VideoThumbnail(fileName, pSource, 
+          new Size(width, height), decModel, null, DefaultThumbnailSettings.Value)) {
+        using (Bitmap bitmap = generator.FindThumbnail(ref startTime)) {
           if (bitmap != null) {
-            return BVM.I(bitmap);
+            return MarshalBitmapData.FromBitmap(bitmap);
           }
         }
       }
 
-      JEN reader;
+      WMMetaDataReader reader;
       System.Runtime.InteropServices.ComTypes.IStream stream = DefaultStream.Value;
       try {
         if (pSource != null) {
-          stream = pSource.QF(0);
-          reader = new JEN(stream);
+          stream = pSource.OpenRead(0);
+          reader = new WMMetaDataReader(stream);
         }
         else {
-          reader = new JEN(fileName);
+          reader = new WMMetaDataReader(fileName);
         }
         using (reader) {
-          using (Bitmap bitmap = reader.Z(StringTable.Get(13)) as Bitmap) {
+          using (Bitmap bitmap = reader.GetImageBinaryFieldName(StringTable.Get(13)) as Bitmap) {
             if (bitmap != null) {
-              return BVM.I(bitmap);
+              return MarshalBitmapData.FromBitmap(bitmap);
             }
           }
         }
       }
       finally {
-        BKK.I(stream);
+        COMHelper.DisposeComObject(stream);
       }
     }
     catch (Exception e) {
@@ -118,16 +124,16 @@ public class RemoteMediaInfo : GKK, IRemoteMediaInfo {
     return null;
   }
 
-  public EZM GetMediaInfo(string fileName, RCN fileType,
-    VAN decModel) {
+  public IMediaFileInfo GetMediaInfo(string fileName, FILE_TYPE fileType,
+    DEC_MODEL decModel) {
     
     // Returned unchanged when analysis fails or yields nothing.
-    PZM result = DefaultMediaInfo.Value;
+    MediaFileInfo result = DefaultMediaInfo.Value;
     try {
-      OWM miaCore = DZM.I(fileName, fileType, decModel);
+      IMediaInfo miaCore = MediaDecodeManager.GetMediaInfo(fileName, fileType, decModel);
       if (miaCore != null) {
-        result = new PZM(miaCore);
-        // Releases the COM object at once after PZM has read it instead of waiting for
+        result = new MediaFileInfo(miaCore);
+        // Releases the COM object at once after MediaFileInfo has read it instead of waiting for
         // finalization.
         Marshal.FinalReleaseComObject(miaCore);
       }
@@ -139,13 +145,13 @@ public class RemoteMediaInfo : GKK, IRemoteMediaInfo {
     return result;
   }
 
-  public EZM GetMediaInfo(string fileName, UIL source, RCN fileType,
-    VAN decModel) {
-    PZM result = DefaultMediaInfo.Value;
+  public IMediaFileInfo GetMediaInfo(string fileName, IComFileProvider source, FILE_TYPE fileType,
+    DEC_MODEL decModel) {
+    MediaFileInfo result = DefaultMediaInfo.Value;
     try {
-      OWM miaCore = DZM.I(fileName, source, fileType, decModel);
+      IMediaInfo miaCore = MediaDecodeManager.GetMediaInfo(fileName, source, fileType, decModel);
       if (miaCore != null) {
-        result = new PZM(miaCore);
+        result = new MediaFileInfo(miaCore);
         Marshal.FinalReleaseComObject(miaCore);
       }
     }
