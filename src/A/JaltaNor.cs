@@ -25,7 +25,7 @@ namespace A
     /// </summary>
     internal static class Application
     {
-        private static int _threadCallbackList;
+        private static int _mainThreadId;
         private static string _executablePath;
         private static string _startupPath;
         private static string _companyName;
@@ -44,20 +44,20 @@ namespace A
             // WM_QUIT wakes it, and because it is sent by thread id, this works from any thread.
             // If Run has not started yet, the post fails, but the flag still makes Run return at
             // once.
-            NativeMethods.PostThreadMessage(_threadCallbackList, 0x12, 0, 0);
+            NativeMethods.PostThreadMessage(_mainThreadId, NativeMethods.WM_QUIT, 0, 0);
         }
 
         public static void DoEvents()
         {
             NativeMethods.MSG msgMem = new NativeMethods.MSG();
-            // PeekMessage with remove 0 only checks the queue. The message is then taken by the W
-            // or A variant that matches the target window, so its text parameters are marshaled in
-            // the window's own character set. Thread messages have no window and go through the A
-            // variants.
-            if (NativeMethods.PeekMessage(ref msgMem, NativeMethods.NullHandleRef, 0, 0, 0))
+            // PeekMessage with PM_NOREMOVE only checks the queue. The message is then taken by the
+            // W or A variant that matches the target window, so its text parameters are marshaled
+            // in the window's own character set. Thread messages have no window and go through the
+            // A variants.
+            if (NativeMethods.PeekMessage(ref msgMem, NativeMethods.NullHandleRef, 0, 0, NativeMethods.PM_NOREMOVE))
             {
-                bool spLocalId = PointerComparer.AreNotEqual(msgMem.hwnd, IntPtr.Zero) && NativeMethods.IsWindowUnicode(new HandleRef(null, msgMem.hwnd));
-                if (spLocalId)
+                bool isWindowUnicode = PointerComparer.AreNotEqual(msgMem.hwnd, IntPtr.Zero) && NativeMethods.IsWindowUnicode(new HandleRef(null, msgMem.hwnd));
+                if (isWindowUnicode)
                 {
                     NativeMethods.GetMessageW(ref msgMem, NativeMethods.NullHandleRef, 0, 0);
                 }
@@ -68,10 +68,10 @@ namespace A
 
                 // WM_QUIT is never dispatched; it only ends the loop. The return value of
                 // GetMessage is ignored, and the message id is checked instead.
-                if (msgMem.message != 0x12)
+                if (msgMem.message != NativeMethods.WM_QUIT)
                 {
                     NativeMethods.TranslateMessage(ref msgMem);
-                    if (spLocalId)
+                    if (isWindowUnicode)
                         NativeMethods.DispatchMessageW(ref msgMem);
                     else NativeMethods.DispatchMessageA(ref msgMem);
                 }
@@ -93,7 +93,7 @@ namespace A
         {
             // The loop thread's id is recorded before looping so that ExitThreadCore posts to this
             // thread.
-            _threadCallbackList = NativeMethods.GetCurrentThreadId();
+            _mainThreadId = NativeMethods.GetCurrentThreadId();
             while (!_exitCalled)
             {
                 DoEvents();
@@ -206,7 +206,7 @@ namespace A
                 {
                     // The buffer is 260 characters (MAX_PATH), so a longer module path is cut off.
                     StringBuilder sb = new StringBuilder(260);
-                    int pathLength = NativeMethods.GetModuleFileName(NativeMethods.NullHandleRef, sb, sb.Capacity);
+                    NativeMethods.GetModuleFileName(NativeMethods.NullHandleRef, sb, sb.Capacity);
 
                     _startupPath = System.IO.Path.GetDirectoryName(sb.ToString());
                 }
@@ -244,7 +244,7 @@ namespace A
                     else
                     {
                         StringBuilder sb = new StringBuilder(260);
-                        int pathLength = NativeMethods.GetModuleFileName(NativeMethods.NullHandleRef, sb, sb.Capacity);
+                        NativeMethods.GetModuleFileName(NativeMethods.NullHandleRef, sb, sb.Capacity);
                         _executablePath = GetFullPath(sb.ToString());
                     }
                 }
@@ -615,7 +615,7 @@ namespace A
                     info = new MediaInfoData(media);
                     // The data is copied into MediaInfoData before the final release. After
                     // FinalReleaseComObject, media must not be used again.
-                    int res = Marshal.FinalReleaseComObject(media);
+                    Marshal.FinalReleaseComObject(media);
                 }
             }
             catch (System.Exception ex)
@@ -638,7 +638,7 @@ namespace A
                 {
 
                     info = new MediaInfoData(media);
-                    int res = Marshal.FinalReleaseComObject(media);
+                    Marshal.FinalReleaseComObject(media);
                 }
             }
             catch (System.Exception ex)
@@ -909,13 +909,13 @@ namespace A
         {
             if (Data == null)
             {
-                string xasd = ("V3NNZWRpYUluZm8k");
-                byte[] bytes = Convert.FromBase64String(xasd);
-                xasd = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
+                string resourceName = ("V3NNZWRpYUluZm8k");
+                byte[] bytes = Convert.FromBase64String(resourceName);
+                resourceName = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
                 // If no manifest resource has this name, s is null and decoding throws inside this
                 // static constructor. After that, every later use of StringTable throws
                 // TypeInitializationException.
-                Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(xasd);
+                Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
                 Data = ResourceReader.Read(97L, s);
             }
         }
@@ -995,9 +995,9 @@ namespace A
                 // The timeout handler is attached before the monitor starts, so a timeout cannot
                 // fire before anyone is listening.
                 IdleTimeoutMonitor.Timeout += new EventHandler(OnIdleTimeout);
-                bool ignore = JaltaNorWoWClass.RegisterExeClass();
+                JaltaNorWoWClass.RegisterExeClass();
                 // 60000 ms is the one-minute idle limit.
-                bool b = IdleTimeoutMonitor.Start(60000);
+                IdleTimeoutMonitor.Start(60000);
 
                 // This handler only logs; it does not stop the runtime from ending the process.
                 AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(OnUnhandledException);
@@ -1022,26 +1022,25 @@ namespace A
             }
         }
 
-        private static bool HasSwitch(string p)
+        private static bool HasSwitch(string name)
         {
-            string value = p;
-            char[] cut = CharArrayFactory.Create(2);
-            cut[0] = '-';
-            cut[1] = '/';
-            return HasSwitch(value, cut, true);
+            char[] prefixes = CharArrayFactory.Create(2);
+            prefixes[0] = '-';
+            prefixes[1] = '/';
+            return HasSwitch(name, prefixes, true);
         }
 
-        private static bool HasSwitch(string value, char[] cut, bool boolean)
+        private static bool HasSwitch(string name, char[] prefixes, bool ignoreCase)
         {
-            List<char> cutList = new List<char>(cut);
+            List<char> prefixList = new List<char>(prefixes);
             string[] args = System.Environment.GetCommandLineArgs();
             foreach (string arg in args)
             {
-                if (arg.Length > 0 && cutList.IndexOf(arg[0]) >= 0)
+                if (arg.Length > 0 && prefixList.IndexOf(arg[0]) >= 0)
                 {
                     // The third argument is ignoreCase, so "-x" and "/X" both match "x". The
                     // leading '-' or '/' is stripped before comparing.
-                    if (string.Compare(arg.Substring(1), value, boolean) == 0)
+                    if (string.Compare(arg.Substring(1), name, ignoreCase) == 0)
                     {
                         return true;
 
@@ -1143,7 +1142,7 @@ namespace A
             // must not run on two threads at once.
             lock (_lock)
             {
-                return Decode((long)97, stream);
+                return Decode(97, stream);
             }
         }
 
@@ -1159,7 +1158,7 @@ namespace A
             {
             }
 
-            return Decode((long)97, stream);
+            return Decode(97, stream);
         }
 
 
