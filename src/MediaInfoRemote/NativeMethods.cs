@@ -139,22 +139,22 @@ namespace MediaInfoRemote {
     }
 
     [StructLayout(LayoutKind.Sequential)]
-    internal class NativeRecord {
-      public int Value1;
-      public int Value2;
-      public int Value3;
-      public int Value4;
-      public int Value5;
-      public int Value6;
-      public int Value7;
-      public int Value8;
-      public int Value9;
-      public int Value10;
-      public int Value11;
-      public int Value12;
-      public int Value13;
+    internal class VS_FIXEDFILEINFO {
+      public int dwSignature;
+      public int dwStructVersion;
+      public int dwFileVersionMS;
+      public int dwFileVersionLS;
+      public int dwProductVersionMS;
+      public int dwProductVersionLS;
+      public int dwFileFlagsMask;
+      public int dwFileFlags;
+      public int dwFileOS;
+      public int dwFileType;
+      public int dwFileSubtype;
+      public int dwFileDateMS;
+      public int dwFileDateLS;
 
-      public NativeRecord () {
+      public VS_FIXEDFILEINFO () {
       }
     };
 
