@@ -22,7 +22,7 @@ namespace Syromex.Multimedia.MediaInfo
 		{
 			// Suppresses system error dialogs, such as a missing disk or a crash box, that would
 			// hang a server with no UI.
-			NativeMethods.SetErrorMode((NativeMethods.SEM)(NativeMethods.SEM.SEM_FAILCRITICALERRORS | NativeMethods.SEM.SEM_NOGPFAULTERRORBOX | NativeMethods.SEM.SEM_NOOPENFILEERRORBOX));
+			NativeMethods.SetErrorMode(NativeMethods.SEM.SEM_FAILCRITICALERRORS | NativeMethods.SEM.SEM_NOGPFAULTERRORBOX | NativeMethods.SEM.SEM_NOOPENFILEERRORBOX);
 
 			string appDir = Path.GetDirectoryName(SimpleApplication.ExecutablePath);
 			// The working directory and PATH are set to the executable's folder so that the media

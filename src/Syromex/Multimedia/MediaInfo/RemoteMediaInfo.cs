@@ -92,8 +92,7 @@ namespace Syromex.Multimedia.MediaInfo
 					// The bitmap is disposed after its data is copied into the marshalable object.
 					using (bitmap)
 					{
-						MarshalBitmapData marshalBitmap = MarshalBitmapData.FromBitmap(bitmap);
-						return marshalBitmap;
+						return MarshalBitmapData.FromBitmap(bitmap);
 					}
 				}
 
@@ -108,8 +107,7 @@ namespace Syromex.Multimedia.MediaInfo
 				{
 					using (bitmap)
 					{
-						MarshalBitmapData marshalBitmap = MarshalBitmapData.FromBitmap(bitmap);
-						return marshalBitmap;
+						return MarshalBitmapData.FromBitmap(bitmap);
 					}
 				}
 			}
@@ -135,8 +133,7 @@ namespace Syromex.Multimedia.MediaInfo
 					{
 						if (bitmap != null)
 						{
-							MarshalBitmapData marshalBitmap = MarshalBitmapData.FromBitmap(bitmap);
-							return marshalBitmap;
+							return MarshalBitmapData.FromBitmap(bitmap);
 						}
 					}
 				}
@@ -163,8 +160,7 @@ namespace Syromex.Multimedia.MediaInfo
 						{
 							if (bitmap != null)
 							{
-								MarshalBitmapData marshalBitmap = MarshalBitmapData.FromBitmap(bitmap);
-								return marshalBitmap;
+								return MarshalBitmapData.FromBitmap(bitmap);
 							}
 						}
 					}
